@@ -62,23 +62,23 @@ namespace Plugin
                 .Enrich.WithProperty("SourceName", "plugin")
                 .Enrich.WithProperty("ReleaseVersion", "0.1.82.7")
                 .Enrich.WithProperty("ReleaseType", "dev")
-                .WriteTo.Sentry(item =>
+                .WriteTo.Sentry(options =>
                 {
-                    item.Dsn = Environment.GetEnvironmentVariable("SENTRY_DSN") ?? "";
-                    item.SendDefaultPii = true;
-                    item.StackTraceMode = Sentry.StackTraceMode.Enhanced;
-                    item.MaxBreadcrumbs = 300;
-                    item.Environment = "dev";
-                    item.Release = "0.1.82.7";
-                    item.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
+                    options.Dsn = Environment.GetEnvironmentVariable("SENTRY_DSN") ?? "";
+                    options.SendDefaultPii = true;
+                    options.StackTraceMode = Sentry.StackTraceMode.Enhanced;
+                    options.MaxBreadcrumbs = 300;
+                    options.Environment = "dev";
+                    options.Release = "0.1.82.7";
+                    options.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
                     // Only Warning and above become Sentry events. Information entries are kept as
                     // breadcrumbs attached to the next event, up to 300.
-                    item.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
-                    item.DefaultTags.Add("ProjectName", "iiko-sdk-v7");
-                    item.DefaultTags.Add("SourceName", "plugin");
-                    item.DefaultTags.Add("ReleaseVersion", "0.1.82.7");
-                    item.DefaultTags.Add("ReleaseType", "dev");
-                    AddIikoTags(item);
+                    options.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
+                    options.DefaultTags.Add("ProjectName", "iiko-sdk-v7");
+                    options.DefaultTags.Add("SourceName", "plugin");
+                    options.DefaultTags.Add("ReleaseVersion", "0.1.82.7");
+                    options.DefaultTags.Add("ReleaseType", "dev");
+                    AddIikoTags(options);
                 })
                 .WriteTo.IikoSink()
                 .CreateLogger();
@@ -88,14 +88,14 @@ namespace Plugin
         /// Tags every Sentry event with the host terminal and restaurant. This queries
         /// PluginContext.Operations, so it runs only after the host has loaded the plugin.
         /// </summary>
-        private static void AddIikoTags(SentrySerilogOptions item)
+        private static void AddIikoTags(SentrySerilogOptions options)
         {
             ITerminal iikoTerminal = PluginContext.Operations.GetHostTerminal();
-            item.DefaultTags.Add("TerminalId", iikoTerminal.Id.ToString());
-            item.DefaultTags.Add("TerminalName", iikoTerminal.Name);
+            options.DefaultTags.Add("TerminalId", iikoTerminal.Id.ToString());
+            options.DefaultTags.Add("TerminalName", iikoTerminal.Name);
             IRestaurant iikoRestaurant = PluginContext.Operations.GetHostRestaurant();
-            item.DefaultTags.Add("RestaurantName", iikoRestaurant.Name);
-            item.DefaultTags.Add("DepartmentCode", iikoRestaurant.DepartmentCode);
+            options.DefaultTags.Add("RestaurantName", iikoRestaurant.Name);
+            options.DefaultTags.Add("DepartmentCode", iikoRestaurant.DepartmentCode);
         }
 
         /// <summary>
